@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace MongoDBCRUD
+{
+    /// <summary>
+    /// Copies each fetched launch into a new record whose Id is a running number, then stores it in
+    /// the launch collection.
+    /// </summary>
+    public class InsertLaunchDataProcess
+    {
+        private static readonly string keyWord = "launch";
+        private static readonly int numOfLaunches = 500;
+        private static readonly string launchCollectionName = "LaunchSchedules";
+        /// <summary>
+        /// Static and never reset, so a second call in one process continues numbering where the
+        /// first stopped.
+        /// </summary>
+        static int counter = 0;
+
+        public static async Task<IList<LaunchModel>> LoadLaunchList()
+        {
+            var results = await LaunchScheduleProcess.LoadLaunchScheduleData(keyWord, numOfLaunches.ToString());
+
+            return results.Launches;
+        }
+
+        /// <summary>
+        /// Async void: the caller cannot await completion or catch exceptions, so Main waits by
+        /// sleeping.
+        /// </summary>
+        public static async void InsertLaunchData(MongoCRUD db)
+        {
+            var rData = await LoadLaunchList();
+
+            foreach (LaunchModel q in rData)
+            {
+                // Incremented before use, so the first stored launch gets Id 1.
+                counter += 1;
+
+                LaunchModel record = new LaunchModel
+                {
+                    Id = counter,
+                    Name = q.Name,
+                    WindowStart = q.WindowStart,
+                    Status = q.Status,
+                    VidURLs = q.VidURLs,
+                    InfoURLs = q.InfoURLs,
+                    Location = q.Location,
+                    Rocket = q.Rocket,
+                    Missions = q.Missions,
+                    Lsp = q.Lsp
+                };
+
+                db.InsertRecord(launchCollectionName, record);
+            }     
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Threading;
+
+namespace MongoDBCRUD
+{
+    class Program
+    {
+        private static readonly string databaseName = "SpaceLaunches";
+        private static readonly string baseUri = "https://launchlibrary.net/1.4/";
+
+        static void Main()
+        {
+            // A separate instance drops the database so each run starts empty and the running Ids
+            // do not collide with stored ones.
+            MongoCRUD drop = new MongoCRUD(databaseName);
+            drop.DropDB(databaseName);
+
+            MongoCRUD db = new MongoCRUD(databaseName);
+            // Must run before the insert, which uses the shared client.
+            ApiHelper.InitializeClient(baseUri);
+
+            Console.Write("This is the web api for the launch schedules data: ");
+            Console.WriteLine(baseUri);
+
+            InsertLaunchDataProcess.InsertLaunchData(db);
+
+            // Gives the fire-and-forget insert time to finish; a slow fetch may still be running
+            // when the prompt appears.
+            Thread.Sleep(3500);
+
+            Console.WriteLine("Press any button to close this window.");
+            Console.ReadKey();
+        }
+    }
+}
