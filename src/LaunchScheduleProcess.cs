@@ -8,23 +8,24 @@ namespace MongoDBCRUD
     public class LaunchScheduleProcess
     {
         /// <summary>
-        /// With both arguments set, "launch" and "500" give launchlibrary.net/1.4/launch/next/500.
+        /// With both arguments set, "launch" and "500" give the client's base + launch/next/500.
         /// </summary>
         public static async Task<LaunchResultsModel> LoadLaunchScheduleData(string key = "", string value = "")
         {
             string url;
+            Uri baseUri = ApiHelper.ApiClient.BaseAddress;
 
-            // Either argument empty falls back to the site root, whose response may not contain a
-            // Launches list.
+            // Either argument empty falls back to the root of the base's site, whose response may not
+            // contain a Launches list.
             if (key != "" && value != "")
             {
-                url = @"https://launchlibrary.net/1.4/" + key + "/next/" + value;
+                url = baseUri + key + "/next/" + value;
                 Console.WriteLine(url);
             }
             else
             {
                 Console.WriteLine("No key or value data.");
-                url = @"https://launchlibrary.net";
+                url = baseUri.GetLeftPart(UriPartial.Authority);
             }
 
             using (HttpResponseMessage response = await ApiHelper.ApiClient.GetAsync(url))

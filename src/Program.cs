@@ -6,7 +6,7 @@ namespace MongoDBCRUD
     class Program
     {
         private static readonly string databaseName = "SpaceLaunches";
-        private static readonly string baseUri = "https://launchlibrary.net/1.4/";
+        private static readonly string baseUri = Environment.GetEnvironmentVariable("LAUNCHLIBRARY_URI") ?? "https://launchlibrary.net/1.4/";
 
         static void Main()
         {
