@@ -26,11 +26,7 @@ namespace MongoDBCRUD
             return results.Launches;
         }
 
-        /// <summary>
-        /// Async void: the caller cannot await completion or catch exceptions, so Main waits by
-        /// sleeping.
-        /// </summary>
-        public static async void InsertLaunchData(MongoCRUD db)
+        public static async Task InsertLaunchData(MongoCRUD db)
         {
             var rData = await LoadLaunchList();
 

@@ -1,5 +1,5 @@
 using System;
-using System.Threading;
+using System.Threading.Tasks;
 
 namespace MongoDBCRUD
 {
@@ -8,7 +8,7 @@ namespace MongoDBCRUD
         private static readonly string databaseName = "SpaceLaunches";
         private static readonly string baseUri = Environment.GetEnvironmentVariable("LAUNCHLIBRARY_URI") ?? "https://launchlibrary.net/1.4/";
 
-        static void Main()
+        static async Task Main()
         {
             // A separate instance drops the database so each run starts empty and the running Ids
             // do not collide with stored ones.
@@ -22,11 +22,7 @@ namespace MongoDBCRUD
             Console.Write("This is the web api for the launch schedules data: ");
             Console.WriteLine(baseUri);
 
-            InsertLaunchDataProcess.InsertLaunchData(db);
-
-            // Gives the fire-and-forget insert time to finish; a slow fetch may still be running
-            // when the prompt appears.
-            Thread.Sleep(3500);
+            await InsertLaunchDataProcess.InsertLaunchData(db);
 
             Console.WriteLine("Press any button to close this window.");
             Console.ReadKey();

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Stubs;
 using Xunit;
@@ -43,16 +42,29 @@ namespace MongoDBCRUD.Tests
         }
 
         [Fact]
-        public void InsertLaunchDataStoresEveryLaunchWithRunningIds()
+        public async Task InsertLaunchDataStoresEveryLaunchWithRunningIds()
         {
             var db = new MongoCRUD("InsertLaunchDataTest");
 
-            InsertLaunchDataProcess.InsertLaunchData(db);
+            await InsertLaunchDataProcess.InsertLaunchData(db);
 
-            for (int i = 0; i < 100 && db.LoadRecords<LaunchModel>("LaunchSchedules").Count < 5; i++) Thread.Sleep(100);
             var stored = db.LoadRecords<LaunchModel>("LaunchSchedules");
             Assert.Equal(new[] { 1, 2, 3, 4, 5 }, stored.Select(l => l.Id));
             Assert.Equal("JAXA", stored[4].Lsp.Name);
+        }
+
+        [Fact]
+        public async Task InsertLaunchDataHandsAFailedFetchToTheCaller()
+        {
+            ApiHelper.InitializeClient("http://localhost:8080/missing/");
+            try
+            {
+                await Assert.ThrowsAsync<Exception>(() => InsertLaunchDataProcess.InsertLaunchData(new MongoCRUD("FailedFetchTest")));
+            }
+            finally
+            {
+                ApiHelper.InitializeClient("http://localhost:8080/1.4/");
+            }
         }
     }
 
