@@ -28,9 +28,9 @@ namespace MongoDBCRUD
 
         public static async Task InsertLaunchData(MongoCRUD db)
         {
-            var rData = await LoadLaunchList();
+            var launches = await LoadLaunchList();
 
-            foreach (LaunchModel q in rData)
+            foreach (LaunchModel launch in launches)
             {
                 // Incremented before use, so the first stored launch gets Id 1.
                 counter += 1;
@@ -38,15 +38,15 @@ namespace MongoDBCRUD
                 LaunchModel record = new LaunchModel
                 {
                     Id = counter,
-                    Name = q.Name,
-                    WindowStart = q.WindowStart,
-                    Status = q.Status,
-                    VidURLs = q.VidURLs,
-                    InfoURLs = q.InfoURLs,
-                    Location = q.Location,
-                    Rocket = q.Rocket,
-                    Missions = q.Missions,
-                    Lsp = q.Lsp
+                    Name = launch.Name,
+                    WindowStart = launch.WindowStart,
+                    Status = launch.Status,
+                    VidURLs = launch.VidURLs,
+                    InfoURLs = launch.InfoURLs,
+                    Location = launch.Location,
+                    Rocket = launch.Rocket,
+                    Missions = launch.Missions,
+                    Lsp = launch.Lsp
                 };
 
                 db.InsertRecord(launchCollectionName, record);
