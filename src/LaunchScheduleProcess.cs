@@ -32,8 +32,7 @@ namespace MongoDBCRUD
             {
                 if (response.IsSuccessStatusCode)
                 {
-                    LaunchResultsModel result = await response.Content.ReadAsAsync<LaunchResultsModel>();
-                    return result;
+                    return await response.Content.ReadAsAsync<LaunchResultsModel>();
                 }
                 else
                 {
